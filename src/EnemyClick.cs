@@ -45,9 +45,7 @@ public class EnemyClick : MonoBehaviour
     private void OnMouseDown()
     {
         healthBarHolder.SetActive(true);
-        // Damage is scaled by the frame time of the click frame, so the amount removed per click
-        // changes with frame rate.
-        healthBar.value = healthBar.value - (damageAmount * Time.deltaTime);
+        healthBar.value = healthBar.value - damageAmount;
         // Relies on the slider clamping at its minimum; this only matches if that minimum is zero.
         if (healthBar.value == 0)
         {
