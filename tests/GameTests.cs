@@ -116,4 +116,45 @@ public class GameTests
         Click(Scenes.enemies[0]);
         Assert.Equal("Base Layer.sword_swing", Scenes.sword.cursorMesh.state);
     }
+
+    [Theory]
+    [InlineData(4, 0)]
+    [InlineData(5, 1)]
+    [InlineData(10, 2)]
+    [InlineData(15, 3)]
+    public void ArenasUnlockAtFiveTenAndFifteenWins(int wins, int unlocked)
+    {
+        Load("Menu", wins + "\n");
+        Assert.Equal($"Select arena! You won {wins} games.", Scenes.menu.winsText.text);
+        Assert.Equal(new[] { 0, 1, 2 }.Select(i => i < unlocked), Scenes.menu.arenasToUnlock.Select(b => b.interactable));
+    }
+
+    [Fact]
+    public void RoundLostWithAnEnemyAliveShowsGameOverAndSavesNothing()
+    {
+        Load("Arena1", "7\n");
+        Scenes.Play(16);
+        Assert.True(Scenes.game.gameOver.activeSelf);
+        Assert.False(Scenes.game.oneWin.activeSelf);
+        Assert.Equal("7", File.ReadAllLines(Scenes.SaveFile)[0]);
+    }
+
+    [Fact]
+    public void ClickDamageDoesNotDependOnFrameLength()
+    {
+        Load("Arena1");
+        Engine.Frame(0.02f, Scenes.enemies[0].gameObject);
+        Assert.Equal(60, Scenes.enemies[0].healthBar.value);
+        Engine.Frame(0.5f, Scenes.enemies[0].gameObject);
+        Assert.Equal(20, Scenes.enemies[0].healthBar.value);
+    }
+
+    [Fact]
+    public void DyingEnemyClickedAgainCountsOnce()
+    {
+        Load("Arena1");
+        Click(Scenes.enemies[0], 4);
+        Scenes.Play(0.5f);
+        Assert.Equal(1, Scenes.game.numOfEnemies);
+    }
 }
