@@ -46,6 +46,7 @@ static void ShowMenu()
     Console.WriteLine(Scenes.menu.winsText.text + " Open arenas: " +
         string.Join(", ", Scenes.arenas.Where(b => b.interactable).Select(b => b.gameObject.GetComponent<BtnLoadsScene>().sceneString)));
 }
+
 public static class Scenes
 {
     public static CreateSaveDataFile menu;
