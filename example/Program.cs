@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
+int clicks = args.Length > 0 ? int.Parse(args[0]) : 3;
 Scenes.Register();
 SceneManager.LoadScene("Menu");
 ShowMenu();
@@ -20,7 +21,7 @@ var game = Scenes.game;
 for (int i = 0; i < Scenes.enemies.Length; i++)
 {
     var enemy = Scenes.enemies[i];
-    for (int c = 0; c < (args.Length > 0 ? int.Parse(args[0]) : 3); c++)
+    for (int c = 0; c < clicks; c++)
     {
         Input.mousePosition = new Vector3(100 * i, 200, 0);
         Engine.Frame(0.1f, enemy.gameObject);
